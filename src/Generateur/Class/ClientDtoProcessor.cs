@@ -34,7 +34,7 @@ internal class ClientDtoProcessor
 
         if (type.IsEnum)
         {
-            var enumValues = Enum.GetValues(type);
+            var enumValues = System.Enum.GetValues(type);
             // An enum with no members produces no output at all, not an empty declaration.
             if (enumValues.Length == 0)
             {
@@ -45,7 +45,7 @@ internal class ClientDtoProcessor
             {
                 // Each member is written with its numeric value, so "Active = 1" keeps the same
                 // number on the client as on the server.
-                sb.AppendLine($"  {enumValue.ToString()} = {Convert.ChangeType(enumValue, Enum.GetUnderlyingType(type))},");
+                sb.AppendLine($"  {enumValue.ToString()} = {Convert.ChangeType(enumValue, System.Enum.GetUnderlyingType(type))},");
             }
             sb.AppendLine("}");
         }

@@ -1,0 +1,4 @@
+import { RouteEnum } from '../enum/RouteEnum';
+
+export const routes = [
+];

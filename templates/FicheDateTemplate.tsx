@@ -1,0 +1,1 @@
+      <label>{{DisplayName}} <input type="date" value={value.{{PropertyName}} ? dayjs(value.{{PropertyName}}).format('YYYY-MM-DD') : ''} onChange={(e) => set('{{PropertyName}}', dayjs(e.target.value))} /></label>

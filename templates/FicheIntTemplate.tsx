@@ -1,0 +1,1 @@
+      <label>{{DisplayName}} <input type="number" value={value.{{PropertyName}} ?? ''} onChange={(e) => set('{{PropertyName}}', Number(e.target.value))} /></label>

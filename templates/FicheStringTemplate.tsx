@@ -1,0 +1,1 @@
+      <label>{{DisplayName}} <input value={value.{{PropertyName}} ?? ''} onChange={(e) => set('{{PropertyName}}', e.target.value)} /></label>

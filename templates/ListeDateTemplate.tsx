@@ -1,0 +1,1 @@
+          <td title="{{DisplayName}}">{dayjs(row.{{PropertyName}}).format('DD/MM/YYYY')}</td>

@@ -1,0 +1,1 @@
+          <td title="{{DisplayName}}">{String(row.{{PropertyName}} ?? '')}</td>
