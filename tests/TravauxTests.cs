@@ -89,7 +89,7 @@ namespace Generateur.Tests
         public void EdmEnregistreChaqueTypeAvantLeReturn()
         {
             var lignes = Lignes(execution.Lire("app", "EdmConfig.cs")).Select(l => l.Trim()).ToList();
-            Assert.Contains("using Exemple.Boutique.Dto.Ventes;", lignes);
+            Assert.Single(lignes, "using Exemple.Boutique.Dto.Ventes;");
             var retour = lignes.IndexOf("return builder.GetEdmModel();");
             Assert.Equal(retour - 2, lignes.IndexOf("builder.AddEntitySets<Produit>();"));
             Assert.Equal(retour - 1, lignes.IndexOf("builder.AddEntitySets<Commande>();"));
@@ -133,7 +133,7 @@ namespace Generateur.Tests
         public void ServiceStartupEnregistreChaqueService()
         {
             var lignes = Lignes(execution.Lire("app", "ServiceStartup.cs")).Select(l => l.Trim()).ToList();
-            Assert.Contains("using Exemple.Boutique.Service.Ventes;", lignes);
+            Assert.Single(lignes, "using Exemple.Boutique.Service.Ventes;");
             var debut = lignes.IndexOf("public static void AddService(WebApplicationBuilder builder)");
             Assert.Equal(new[] {
                 "{",

@@ -26,7 +26,7 @@ namespace Generateur.Class
                 // already in the file is added again.
                 if (!root.Usings.Any(u => u.ToString() == usingDirectiveToAdd))
                 {
-                    UsingDirectiveSyntax usingDirective = SyntaxFactory.UsingDirective(SyntaxFactory.ParseName(item.Namespace));
+                    UsingDirectiveSyntax usingDirective = SyntaxFactory.UsingDirective(SyntaxFactory.ParseName(item.Namespace)).NormalizeWhitespace();
                     root = root.AddUsings(usingDirective);
                     update = true; 
                 }

@@ -35,7 +35,7 @@ namespace Generateur.Class
                 if (!root.Usings.Any(u => u.ToString() == usingDirectiveToAdd))
                 {
                     // Ajouter la directive using
-                    root = root.AddUsings(SyntaxFactory.UsingDirective(SyntaxFactory.ParseName(namespaceName)));
+                    root = root.AddUsings(SyntaxFactory.UsingDirective(SyntaxFactory.ParseName(namespaceName)).NormalizeWhitespace());
                     modified = true;
                 }
 
