@@ -40,8 +40,9 @@ public class ControllerTemplateProcessor : ITemplateProcessor
         OutputPath = outputPath;
         this.route = route;
         // TKey is null when the type has no "Id" property. Replace then treats that as an empty
-        // string, so "{{TKey}}" disappears from the output.
-        TKey = type.GetProperties().FirstOrDefault(p => p.Name == "Id")?.PropertyType.Name;
+        // string, so "{{TKey}}" disappears from the output. A nullable key such as int? gives "Int32".
+        var typeTkey = type.GetProperties().FirstOrDefault(p => p.Name == "Id")?.PropertyType;
+        TKey = typeTkey == null ? null : (Nullable.GetUnderlyingType(typeTkey) ?? typeTkey).Name;
     }
 
     public string ProcessTemplate()

@@ -1,5 +1,7 @@
+using System.ComponentModel.DataAnnotations;
 using Generateur.Class;
 using Generateur.Enum;
+using Jalvoto.Core.Generateur.Attribut;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -88,5 +90,61 @@ namespace Generateur.Tests
         {
             Sortie = Lancer();
         }
+    }
+}
+
+namespace Generateur.Tests
+{
+    /// <summary>
+    /// One run with every step on, over the DTO types and enums of this test assembly below.
+    /// </summary>
+    public class ExecutionEssai : Chantier
+    {
+        public string Sortie { get; }
+
+        public ExecutionEssai()
+        {
+            var args = Arguments();
+            args[(int)ArgumentIndex.DllPath] = args[(int)ArgumentIndex.DllEnumPath] = typeof(ExecutionEssai).Assembly.Location;
+            args[(int)ArgumentIndex.TargetNamespace] = "Essai.Magasin.Dto";
+            args[(int)ArgumentIndex.TargetEnumNamespace] = "Essai.Magasin.Enum";
+            Sortie = Lancer(args);
+        }
+    }
+}
+
+namespace Essai.Magasin.Dto.Stock
+{
+    [GenerateController, GenerateFiche, GenerateService, GenerateTest]
+    public class ArticleDto
+    {
+        public int? Id { get; set; }
+        [Display(Name = "Quantité")]
+        public int Stock { get; set; }
+        [Display(Name = "Quantité")]
+        public int Reserve { get; set; }
+        public Page<ArticleDto> Suivants { get; set; }
+    }
+
+    [GenerateTest]
+    public class MouvementDto
+    {
+        public DateTime Date { get; set; }
+    }
+
+    public class Page<T>
+    {
+        public List<T> Elements { get; set; }
+    }
+}
+
+namespace Essai.Magasin.Enum
+{
+    public enum EEtat
+    {
+        [Display(Name = "Actif")]
+        Ouvert,
+        [Display(Name = "Actif")]
+        EnCours
     }
 }

@@ -6,13 +6,15 @@ namespace Generateur.Tests
     /// <summary>
     /// One test a job, on the output of one run of the example with every step on.
     /// </summary>
-    public class TravauxTests : IClassFixture<Execution>
+    public class TravauxTests : IClassFixture<Execution>, IClassFixture<ExecutionEssai>
     {
         private readonly Execution execution;
+        private readonly ExecutionEssai essai;
 
-        public TravauxTests(Execution execution)
+        public TravauxTests(Execution execution, ExecutionEssai essai)
         {
             this.execution = execution;
+            this.essai = essai;
         }
 
         private static string[] Lignes(string contenu) => contenu.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
@@ -37,6 +39,7 @@ namespace Generateur.Tests
             Assert.Contains("namespace Exemple.Boutique.Api.Controllers.Ventes", controleur);
             Assert.Contains("public class ProduitController : EntityController<Produit, Guid>", controleur);
             Assert.True(File.Exists(execution.Chemin("controllers", "Ventes", "CommandeController.cs")));
+            Assert.Contains("EntityController<Article, Int32>", essai.Lire("controllers", "Stock", "ArticleController.cs"));
         }
 
         [Fact]
@@ -64,6 +67,7 @@ namespace Generateur.Tests
             var resx = execution.Lire("app", "Resources.resx");
             Assert.Contains("<data name=\"Libellé\">\n    <value>Libelle</value>", resx.Replace("\r", ""));
             Assert.Contains("<data name=\"Date de commande\">\n    <value>DateCommande</value>", resx.Replace("\r", ""));
+            Assert.Single(Lignes(essai.Lire("app", "Resources.resx")), l => l.Contains("<data name=\"Quantité\">"));
         }
 
         [Fact]
@@ -72,6 +76,7 @@ namespace Generateur.Tests
             var service = execution.Lire("services", "Ventes", "ProduitService.cs");
             Assert.Contains("namespace Exemple.Boutique.Service.Ventes", service);
             Assert.Contains("public class ProduitService : EntityService<Produit, Guid>", service);
+            Assert.Contains("public class ArticleService : EntityService<Article, Int32>", essai.Lire("services", "Stock", "ArticleService.cs"));
         }
 
         [Fact]
@@ -83,6 +88,8 @@ namespace Generateur.Tests
             Assert.Contains("Ajout_puis_lecture", simple);
             Assert.Contains("public class CommandeTest", cloisonne);
             Assert.Contains("Invisible_pour_un_autre_utilisateur", cloisonne);
+            Assert.DoesNotContain("Erreur", essai.Sortie);
+            Assert.Contains("public class MouvementTest", essai.Lire("tests", "Stock", "MouvementTest.cs"));
         }
 
         [Fact]
@@ -153,12 +160,14 @@ namespace Generateur.Tests
             Assert.Contains("export interface CommandeDto {", client);
             Assert.Contains("export enum EStatutCommande {", client);
             Assert.Contains("<data name=\"Validée\">\n    <value>Validee</value>", execution.Lire("app", "Resources.resx").Replace("\r", ""));
+            Assert.Single(Lignes(essai.Lire("app", "Resources.resx")), l => l.Contains("<data name=\"Actif\">"));
         }
 
         [Fact]
         public void CorrespondanceDesTypesTypeScript()
         {
             var lignes = Lignes(execution.Lire("client", "ClientDto.ts"));
+            Assert.Contains("  suivants?: Page_1 | null;", Lignes(essai.Lire("client", "ClientDto.ts")));
             foreach (var attendue in new[] {
                 "  id: string;",
                 "  libelle?: string | null;",

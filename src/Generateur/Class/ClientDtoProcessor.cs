@@ -156,7 +156,7 @@ internal class ClientDtoProcessor
         {
             return "number[]";
         }
-        if (type.IsArray && type.GetElementType() == typeof(decimal?))
+        if (type.IsArray && (type.GetElementType() == typeof(decimal) || type.GetElementType() == typeof(decimal?)))
         {
             return "number[]";
         }
@@ -196,9 +196,10 @@ internal class ClientDtoProcessor
                 }
                 else
                 {
-                    // Any other type keeps its C# name. It resolves on the client only if that
-                    // type is exported too.
-                    result = type.Name;
+                    // Any other type keeps its C# name, with the backtick of a generic name
+                    // turned into an underscore as in the export. It resolves on the client only
+                    // if that type is exported too.
+                    result = type.Name.Replace("`", "_");
                 }
                 break;
         }

@@ -42,6 +42,7 @@ namespace Generateur.Class
                             Comment.InnerText = "";
                             NewElement.AppendChild(Comment);
                             root.AppendChild(NewElement);
+                            keys.Add(displayName?.Name);
                         }
                     }
                 }
@@ -97,8 +98,8 @@ namespace Generateur.Class
                         {
                             if (!string.IsNullOrEmpty(displayName?.Name))
                             {
-                                // The key list is read once before the loop and never updated, so
-                                // two values with the same Display name both get added.
+                                // Each added key joins the list, so two values with the same Display
+                                // name add only one entry.
                                 if (!keys.Contains(displayName?.Name))
                                 {
                                     XmlElement NewElement = xmlDoc.CreateElement("data");
@@ -112,6 +113,7 @@ namespace Generateur.Class
                                     Comment.InnerText = "";
                                     NewElement.AppendChild(Comment);
                                     root.AppendChild(NewElement);
+                                    keys.Add(displayName?.Name);
                                 }
                             }
                         }

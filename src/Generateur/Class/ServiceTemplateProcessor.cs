@@ -17,7 +17,9 @@ namespace Generateur.Class
             this.route = route;
 
             // Empty TKey in the output when the type has no Id property.
-            TKey = type.GetProperties().FirstOrDefault(p => p.Name == "Id")?.PropertyType.Name;
+            // A nullable key such as int? gives "Int32".
+            var typeTkey = type.GetProperties().FirstOrDefault(p => p.Name == "Id")?.PropertyType;
+            TKey = typeTkey == null ? null : (Nullable.GetUnderlyingType(typeTkey) ?? typeTkey).Name;
         }
 
         public string TKey { get; set; }

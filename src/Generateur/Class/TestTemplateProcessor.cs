@@ -33,8 +33,8 @@ namespace Generateur.Class
             this.route = route;
 
             var typeTkey = type.GetProperties().FirstOrDefault(p => p.Name == "Id")?.PropertyType;
-            // Throws NullReferenceException when the type has no Id property.
-            if (typeTkey.IsGenericType && typeTkey.GetGenericTypeDefinition() == typeof(Nullable<>))
+            // Empty TKey in the output when the type has no Id property.
+            if (typeTkey?.IsGenericType == true && typeTkey.GetGenericTypeDefinition() == typeof(Nullable<>))
             {
                 // A nullable key such as Guid? gives "Guid".
                 Type underlyingType = Nullable.GetUnderlyingType(typeTkey);
@@ -42,7 +42,7 @@ namespace Generateur.Class
             }
             else
             {
-                TKey = typeTkey.Name;
+                TKey = typeTkey?.Name;
             }
         }
 
