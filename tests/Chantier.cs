@@ -91,10 +91,7 @@ namespace Generateur.Tests
             Sortie = Lancer();
         }
     }
-}
 
-namespace Generateur.Tests
-{
     /// <summary>
     /// One run with every step on, over the DTO types and enums of this test assembly below.
     /// </summary>
