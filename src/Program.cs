@@ -1,4 +1,5 @@
 using Generateur.Class;
+using Generateur.Enum;
 using Jalvoto.Core.Generateur.Attribut;
 using Jalvoto.Core6.Generateur.Attribut;
 using System;
@@ -18,10 +19,10 @@ internal class Program
             Console.WriteLine("Générateur de code : paramètres manquants.");
             return;
         }
-        var path = args[0];
-        var targetNamespace = args[3];
-        var enumPath = args[1];
-        var targetEnumNamespace = args[4];
+        var path = args[(int)ArgumentIndex.DllPath];
+        var targetNamespace = args[(int)ArgumentIndex.TargetNamespace];
+        var enumPath = args[(int)ArgumentIndex.DllEnumPath];
+        var targetEnumNamespace = args[(int)ArgumentIndex.TargetEnumNamespace];
         try
         {
             var assembly = Assembly.LoadFrom(path);
@@ -30,7 +31,7 @@ internal class Program
             // step skips the later ones, because one catch covers all three.
             CreateFiles(assembly, args, targetNamespace);
             UpdateExistingFiles(assembly, args, targetNamespace);
-            GenerateClientDtoFile(assembly,assemblyEnum, args[16].ToString(), targetNamespace,targetEnumNamespace, args[15]);
+            GenerateClientDtoFile(assembly,assemblyEnum, args[(int)ArgumentIndex.FileClientDto], targetNamespace,targetEnumNamespace, args[(int)ArgumentIndex.FileResx]);
         }
         catch (Exception ex)
         {
@@ -43,7 +44,7 @@ internal class Program
         StringBuilder clientDtoCode = new StringBuilder();
         var types = assembly.GetTypes()
            .Where(type =>type.Namespace != null && (type.Namespace.ToLower().StartsWith(targetNamespace.ToLower())) )
-           .ToArray(); ;
+           .ToArray();
         if (types.Any())
         {
             // Only the DTO batch passes addOnce, so the import and Value appear once per file.
@@ -76,45 +77,45 @@ internal class Program
             .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateEDM>() != null)
             .ToArray();
         // Passing "ignore" for a path argument turns off that update step.
-        if (EDMTypesToAdd.Any() && args[7].ToString() != "ignore")
+        if (EDMTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathEDM] != "ignore")
         {
-            var filePath = args[7].ToString();
+            var filePath = args[(int)ArgumentIndex.FilePathEDM];
             EdmTemplateProcessor.UpdateCsFile(filePath, EDMTypesToAdd);
         }
 
         var RouteTypesToAdd = assembly.GetTypes()
            .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateRouteEnum>() != null)
            .ToArray();
-        if (RouteTypesToAdd.Any() && args[11].ToString() != "ignore")
+        if (RouteTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathRouteEnum] != "ignore")
         {
-            var filePath = args[11].ToString();
+            var filePath = args[(int)ArgumentIndex.FilePathRouteEnum];
             RouteEnumTemplateProcessor.AddEnumLines(filePath, RouteTypesToAdd);
         }
 
         var RessourceEnumTypesToAdd = assembly.GetTypes()
            .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateRessourceEnum>() != null)
            .ToArray();
-        if (RessourceEnumTypesToAdd.Any() && args[12].ToString() != "ignore")
+        if (RessourceEnumTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathResourceEnum] != "ignore")
         {
-            var filePath = args[12].ToString();
+            var filePath = args[(int)ArgumentIndex.FilePathResourceEnum];
             ResourceEnumTemplateProcessor.AddEnumLines(filePath, RessourceEnumTypesToAdd);
         }
 
         var RessourceConfigTypesToAdd = assembly.GetTypes()
            .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateRouteConfig>() != null)
            .ToArray();
-        if (RessourceConfigTypesToAdd.Any() && args[13].ToString() != "ignore")
+        if (RessourceConfigTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathRouteConfig] != "ignore")
         {
-            var filePath = args[13].ToString();
+            var filePath = args[(int)ArgumentIndex.FilePathRouteConfig];
             RouteConfigTemplateProcessor.AddEnumLines(filePath, RessourceConfigTypesToAdd);
         }
 
         var serviceToAdd = assembly.GetTypes()
           .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateService>() != null)
           .ToArray();
-        if (serviceToAdd.Any() && args[14].ToString() != "ignore")
+        if (serviceToAdd.Any() && args[(int)ArgumentIndex.FilePathAddService] != "ignore")
         {
-            var filePath = args[14].ToString();
+            var filePath = args[(int)ArgumentIndex.FilePathAddService];
             ServiceStartupTemplateProcessor.UpdateCsFile(filePath, serviceToAdd);
         }
     }
@@ -158,9 +159,9 @@ internal class Program
                     if (customAttribute is GenerateFiche)
                     {
                         // Resources are updated only for the form page, and only when its
-                        // processor was created. That requires both args[6] and args[15] to be
+                        // processor was created. That requires both PathTS and FileResx to be
                         // set.
-                        new ResxTemplateProcessor().UpdateResx(args[15], type.GetProperties());
+                        new ResxTemplateProcessor().UpdateResx(args[(int)ArgumentIndex.FileResx], type.GetProperties());
                     }
                 }                
             }
@@ -202,59 +203,59 @@ internal class Program
 
     private static ITemplateProcessor GetTemplateProcessor(object customAttribute, string[] args, Type type,string route)
     {
-        string templateFolderPath = args[2];
+        string templateFolderPath = args[(int)ArgumentIndex.PathTemplate];
         switch (customAttribute)
         {
             case GenerateTest _:
-                if (args[10] == "ignore")
+                if (args[(int)ArgumentIndex.PathTest] == "ignore")
                 {
                     return null;
                 }
                 else
                 {
-                    return new TestTemplateProcessor(templateFolderPath, args[10], route, type);
+                    return new TestTemplateProcessor(templateFolderPath, args[(int)ArgumentIndex.PathTest], route, type);
                 }
             case GenerateService _:
-                if (args[9] == "ignore")
+                if (args[(int)ArgumentIndex.PathService] == "ignore")
                 {
                     return null;
                 }
                 else
                 {
-                    return new ServiceTemplateProcessor(templateFolderPath, args[9], route, type);
+                    return new ServiceTemplateProcessor(templateFolderPath, args[(int)ArgumentIndex.PathService], route, type);
                 }
             case GenerateController _:
-                if (args[5] == "ignore")
+                if (args[(int)ArgumentIndex.PathController] == "ignore")
                 {
                     return null;
                 }
                 else
                 {
-                    return new ControllerTemplateProcessor(templateFolderPath, args[5], route, type);
+                    return new ControllerTemplateProcessor(templateFolderPath, args[(int)ArgumentIndex.PathController], route, type);
                 }
             case GenerateListe _:
-                if (args[6] == "ignore")
+                if (args[(int)ArgumentIndex.PathTS] == "ignore")
                 {
                     return null;
                 }
                 else
                 {
-                    return new ListeTemplateProcessor(templateFolderPath, args[6], route, type);
+                    return new ListeTemplateProcessor(templateFolderPath, args[(int)ArgumentIndex.PathTS], route, type);
                 }
             case GenerateFiche _:
-                // The list and form pages share output path args[6]. The form also needs the
-                // resource path in args[15].
-                if (args[6] == "ignore" )
+                // The list and form pages share output path PathTS. The form also needs the
+                // resource path in FileResx.
+                if (args[(int)ArgumentIndex.PathTS] == "ignore" )
                 {
                     return null;
                 }
-                else if (args[15] == "ignore")
+                else if (args[(int)ArgumentIndex.FileResx] == "ignore")
                 {
                     return null;
                 }
                 else
                 {
-                    return new FicheTemplateProcessor(templateFolderPath, args[6], route, type, args[15]);
+                    return new FicheTemplateProcessor(templateFolderPath, args[(int)ArgumentIndex.PathTS], route, type, args[(int)ArgumentIndex.FileResx]);
                 }
 
             default:
