@@ -101,13 +101,13 @@ internal class Program
             ResourceEnumTemplateProcessor.AddEnumLines(filePath, RessourceEnumTypesToAdd);
         }
 
-        var RessourceConfigTypesToAdd = assembly.GetTypes()
+        var RouteConfigTypesToAdd = assembly.GetTypes()
            .Where(type => type.Namespace != null && type.Namespace.ToLower().StartsWith(targetNamespace.ToLower()) && type.GetCustomAttribute<GenerateRouteConfig>() != null)
            .ToArray();
-        if (RessourceConfigTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathRouteConfig] != "ignore")
+        if (RouteConfigTypesToAdd.Any() && args[(int)ArgumentIndex.FilePathRouteConfig] != "ignore")
         {
             var filePath = args[(int)ArgumentIndex.FilePathRouteConfig];
-            RouteConfigTemplateProcessor.AddEnumLines(filePath, RessourceConfigTypesToAdd);
+            RouteConfigTemplateProcessor.AddRouteLines(filePath, RouteConfigTypesToAdd);
         }
 
         var serviceToAdd = assembly.GetTypes()

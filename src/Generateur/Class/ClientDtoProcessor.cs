@@ -61,17 +61,17 @@ internal class ClientDtoProcessor
             // Backticks in generic type names become underscores, so "Page`1" is exported as
             // "Page_1".
             sb.AppendLine($"export {GetExportType(type)} {type.Name.Replace("`", "_")} {{");
-            var constraint = "";
+            var genericParameterName = "";
             if(type.GetGenericArguments() != null)
             {
                 // Only the first generic parameter name is kept. A property whose element type has
                 // that name is typed as Value.
-                constraint = type.GetGenericArguments().Select(x => x.Name).FirstOrDefault();
+                genericParameterName = type.GetGenericArguments().Select(x => x.Name).FirstOrDefault();
             }
             foreach (var property in type.GetProperties())
             {
                 var propertyName = ConvertToCamelCase(property.Name);
-                var propertyType = ConvertCSharpTypeToTypeScript(property, constraint);
+                var propertyType = ConvertCSharpTypeToTypeScript(property, genericParameterName);
                 // Reference types and Nullable<T> both make the property optional with "?". A
                 // string property therefore becomes "name?: string | null".
                 if (IsNullable(property.PropertyType))
@@ -91,7 +91,7 @@ internal class ClientDtoProcessor
         return !type.IsValueType || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>));
     }
 
-    private static string ConvertCSharpTypeToTypeScript(PropertyInfo propertyInfo, string genericArguments)
+    private static string ConvertCSharpTypeToTypeScript(PropertyInfo propertyInfo, string genericParameterName)
     {
         var TypeScriptDto = propertyInfo?.GetCustomAttributes(typeof(TypeScriptDto), false).Cast<System.Attribute>().FirstOrDefault() as TypeScriptDto;
 
@@ -103,15 +103,15 @@ internal class ClientDtoProcessor
         string result = "";
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>))
         {
-            result = GetTypeField(Nullable.GetUnderlyingType(type), genericArguments);
+            result = GetTypeField(Nullable.GetUnderlyingType(type), genericParameterName);
         }
         else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
-            result = GetTypeField(type.GetGenericArguments()[0], genericArguments) + "[]";
+            result = GetTypeField(type.GetGenericArguments()[0], genericParameterName) + "[]";
         }
         else
         {
-            result = GetTypeField(type, genericArguments);
+            result = GetTypeField(type, genericParameterName);
         }
         // Properties named "id" in any casing never get "| null", even when the type is nullable.
         if (IsNullable(type) && propertyInfo.Name.ToLower() != "id")
@@ -122,7 +122,7 @@ internal class ClientDtoProcessor
     }
     
 
-    private static string GetTypeField(Type type, string genericArguments)
+    private static string GetTypeField(Type type, string genericParameterName)
     {
         if (type.IsEnum)
         {
@@ -190,7 +190,7 @@ internal class ClientDtoProcessor
                 var elementType = type.GetElementType();
                 // An array whose element is the generic parameter is typed as Value, not as the
                 // parameter's name.
-                if (genericArguments != null && genericArguments != "" && elementType != null && genericArguments == elementType.Name)
+                if (genericParameterName != null && genericParameterName != "" && elementType != null && genericParameterName == elementType.Name)
                 {
                     result = "Value";
                 }
@@ -219,7 +219,7 @@ internal class ClientDtoProcessor
     {
         if (string.IsNullOrEmpty(input))
             return input;
-        input = ConvertRecursive(input);
+        input = LowerLeadingCapitals(input);
         return char.ToLowerInvariant(input[0]) + input.Substring(1);
     }
 
@@ -227,7 +227,7 @@ internal class ClientDtoProcessor
     /// This lowercases a leading run of capitals, stopping before the letter that starts the next
     /// word. "URLPath" becomes "urlPath" and "ID" becomes "id".
     /// </summary>
-    static string ConvertRecursive(string input, int index = 0, bool checkNextLetter = true)
+    static string LowerLeadingCapitals(string input, int index = 0, bool checkNextLetter = true)
     {
         if (index == input.Length - 1)
         {
@@ -242,6 +242,6 @@ internal class ClientDtoProcessor
         {
             checkNextLetter = false;
         }
-        return ConvertRecursive(input, index + 1, checkNextLetter);
+        return LowerLeadingCapitals(input, index + 1, checkNextLetter);
     }
 }

@@ -115,9 +115,9 @@ namespace Generateur.Class
                 return input;
             }
 
-            char[] a = input.ToCharArray();
-            a[0] = char.ToLower(a[0]);
-            return new string(a);
+            char[] letters = input.ToCharArray();
+            letters[0] = char.ToLower(letters[0]);
+            return new string(letters);
         }
 
         private string GetTemplateContentForType(PropertyInfo property)

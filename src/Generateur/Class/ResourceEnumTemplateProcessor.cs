@@ -10,13 +10,13 @@ namespace Generateur.Class
         /// Adds one OData resource entry per type before the last line that is exactly "}", writing
         /// the file after each insert.
         /// </summary>
-        public static void AddEnumLines(string filePath, Type[] ResourceDataProviderEnum)
+        public static void AddEnumLines(string filePath, Type[] ResourceEnumToAdd)
         {
             var fileLines = File.ReadAllLines(filePath);
-            foreach (var EnumType in ResourceDataProviderEnum)
+            foreach (var type in ResourceEnumToAdd)
             {
-                var ClassName = EnumType.Name.Replace("Dto", "");
-                var projectName = Functions.GetLastNamespaceSegment(EnumType);
+                var ClassName = type.Name.Replace("Dto", "");
+                var projectName = Functions.GetLastNamespaceSegment(type);
 
                 // Example: Sales.OrderDto gives "  SALES_ORDER = 'odata/Order',".
                 string[] linesToAdd = { $"  {projectName.ToUpper()}_{ClassName.ToUpper()} = 'odata/{ClassName}'," };

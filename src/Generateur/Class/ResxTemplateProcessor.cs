@@ -54,7 +54,7 @@ namespace Generateur.Class
 
         private static List<string> GetResXKeys(string resxFilePath)
         {
-            List<string> keycsharp = new();
+            List<string> keys = new();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.Load(resxFilePath);
 
@@ -64,10 +64,10 @@ namespace Generateur.Class
             foreach (XmlNode dataNode in dataNodes)
             {
                 string name = ((XmlElement)dataNode).GetAttribute("name");
-                keycsharp.Add(name);
+                keys.Add(name);
             }
 
-            return keycsharp;
+            return keys;
         }
 
         public void UpdateFromEnumResx(string resxFilePath, Type[] typeEnums)

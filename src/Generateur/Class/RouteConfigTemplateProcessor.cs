@@ -10,15 +10,15 @@ namespace Generateur.Class
     /// </summary>
     public class RouteConfigTemplateProcessor
     {
-        public static void AddEnumLines(string filePath, Type[] RouteEnumToAdd)
+        public static void AddRouteLines(string filePath, Type[] RouteConfigToAdd)
         {
             // These lines are read but never used; both helpers re-read the file, so each type
             // sees the previous type's edits.
             var fileLines = File.ReadAllLines(filePath);
-            foreach (var EnumType in RouteEnumToAdd)
+            foreach (var type in RouteConfigToAdd)
             {
-                var ClassName = EnumType.Name.Replace("Dto", "");
-                var projectName = Functions.GetLastNamespaceSegment(EnumType);
+                var ClassName = type.Name.Replace("Dto", "");
+                var projectName = Functions.GetLastNamespaceSegment(type);
 
                 // Each block's parent points at the list route, and the keys must match those
                 // written by RouteEnumTemplateProcessor for the same type.
@@ -43,12 +43,12 @@ namespace Generateur.Class
                 };
                 AddCodeBlockToFile(filePath, linesToAdd);
 
-                string[] linesToAdd2 = {
+                string[] importsToAdd = {
                     $"import {{ {ClassName}ListPage }} from '../components/page/{projectName}/{ClassName}ListPage';",
                     $"import {{ {ClassName}AddEditPage }} from '../components/page/{projectName}/{ClassName}AddEditPage';",
                 };
 
-                AddImportToFile(filePath, linesToAdd2);
+                AddImportToFile(filePath, importsToAdd);
             }
         }
 

@@ -13,12 +13,12 @@ namespace Generateur.Class
         public static void AddEnumLines(string filePath, Type[] RouteEnumToAdd)
         {
             var fileLines = File.ReadAllLines(filePath);
-            foreach (var EnumType in RouteEnumToAdd)
+            foreach (var type in RouteEnumToAdd)
             {
-                var ClassName = EnumType.Name.Replace("Dto", "");
+                var ClassName = type.Name.Replace("Dto", "");
                 // Example: namespace ending "HumanResources" with type "JobOfferDto" gives
                 // "human-resources" and "job-offer".
-                var projectName = ConvertPascalToKebab(Functions.GetLastNamespaceSegment(EnumType)).ToLower();
+                var projectName = ConvertPascalToKebab(Functions.GetLastNamespaceSegment(type)).ToLower();
                 var className = ConvertPascalToKebab(ClassName).ToLower();
 
                 // The key removes the dashes and upper-cases, giving "HUMANRESOURCES_JOBOFFER =

@@ -79,8 +79,8 @@ namespace Generateur.Class
                     {
                         var statements = addServiceMethod.Body.Statements.ToList();
                         // The key type is always Guid, whatever type the DTO's Id has.
-                        var newStatement2 = SyntaxFactory.ParseStatement($"builder.Services.AddScoped<IEntityService<{ClassName}, Guid>, {ClassName}Service>();");
-                        statements.Add(newStatement2);
+                        var newStatement = SyntaxFactory.ParseStatement($"builder.Services.AddScoped<IEntityService<{ClassName}, Guid>, {ClassName}Service>();");
+                        statements.Add(newStatement);
 
                         var newBody = addServiceMethod.Body.WithStatements(SyntaxFactory.List(statements));
                         var newMethod = addServiceMethod.WithBody(newBody);
