@@ -93,7 +93,7 @@ internal class ClientDtoProcessor
 
     private static string ConvertCSharpTypeToTypeScript(PropertyInfo propertyInfo, string genericParameterName)
     {
-        var TypeScriptDto = propertyInfo?.GetCustomAttributes(typeof(TypeScriptDto), false).Cast<System.Attribute>().FirstOrDefault() as TypeScriptDto;
+        var TypeScriptDto = propertyInfo?.GetCustomAttributes(typeof(TypeScriptDto), false).FirstOrDefault() as TypeScriptDto;
 
         // An explicit TypeScriptDto attribute overrides all inference, including the "| null"
         // suffix.

@@ -53,9 +53,7 @@ namespace Generateur.Class
             var properties = type.GetProperties();
             // The full type name is passed and "Dto" is stripped inside, so "OrderDto" becomes
             // "Order" and "ORDER".
-            string columnsContent = BuildColumnsContent(properties, type.Name);
-
-            return columnsContent;
+            return BuildColumnsContent(properties, type.Name);
         }
 
         private string BuildColumnsContent(PropertyInfo[] properties, string className)

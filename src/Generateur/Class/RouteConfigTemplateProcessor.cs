@@ -12,9 +12,7 @@ namespace Generateur.Class
     {
         public static void AddRouteLines(string filePath, Type[] RouteConfigToAdd)
         {
-            // These lines are read but never used; both helpers re-read the file, so each type
-            // sees the previous type's edits.
-            var fileLines = File.ReadAllLines(filePath);
+            // Both helpers read the file themselves, so each type sees the previous type's edits.
             foreach (var type in RouteConfigToAdd)
             {
                 var ClassName = type.Name.Replace("Dto", "");

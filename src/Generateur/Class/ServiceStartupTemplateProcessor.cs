@@ -100,8 +100,7 @@ namespace Generateur.Class
             // reformats the whole file.
             if (modified)
             {
-                var newCode = root.NormalizeWhitespace().ToFullString();
-                File.WriteAllText(filePath, newCode);
+                File.WriteAllText(filePath, root.NormalizeWhitespace().ToFullString());
             }
         }
     }
