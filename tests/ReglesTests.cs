@@ -4,7 +4,7 @@ using Xunit;
 namespace Generateur.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: "ignore", repeated runs, and the paths that skip or stop a step.
+    /// The rules of a run: "ignore", repeated runs, and the paths that skip or stop a step.
     /// </summary>
     public class ReglesTests
     {

@@ -4,14 +4,14 @@ using Xunit;
 namespace Generateur.Tests
 {
     /// <summary>
-    /// One test a job, on the output of one run of the example with every step on.
+    /// One test per generation step, on the output of one run of the example with every step on.
     /// </summary>
-    public class TravauxTests : IClassFixture<Execution>, IClassFixture<ExecutionEssai>
+    public class EtapesTests : IClassFixture<Execution>, IClassFixture<ExecutionEssai>
     {
         private readonly Execution execution;
         private readonly ExecutionEssai essai;
 
-        public TravauxTests(Execution execution, ExecutionEssai essai)
+        public EtapesTests(Execution execution, ExecutionEssai essai)
         {
             this.execution = execution;
             this.essai = essai;
