@@ -93,11 +93,11 @@ internal class ClientDtoProcessor
 
     private static string ConvertCSharpTypeToTypeScript(PropertyInfo propertyInfo, string genericParameterName)
     {
-        var TypeScriptDto = propertyInfo?.GetCustomAttributes(typeof(TypeScriptDto), false).FirstOrDefault() as TypeScriptDto;
+        var typeScriptDto = propertyInfo?.GetCustomAttributes(typeof(TypeScriptDto), false).FirstOrDefault() as TypeScriptDto;
 
         // An explicit TypeScriptDto attribute overrides all inference, including the "| null"
         // suffix.
-        if(TypeScriptDto != null) return TypeScriptDto.PropertyType;
+        if(typeScriptDto != null) return typeScriptDto.PropertyType;
 
         var type = propertyInfo.PropertyType;
         string result = "";
